@@ -11,7 +11,7 @@ namespace KNmCesanWCF
         public static ServiceHost Abrir(int puerto)
         {
             ServiceHost host = new ServiceHost(typeof(ServicioKNmCesan));
-            host.AddServiceEndpoint(typeof(IKNmCesanWCF), new NetTcpBinding(SecurityMode.None),
+            host.AddServiceEndpoint(typeof(IKNmCesanWCF), new NetTcpBinding(SecurityMode.Transport),
                 "net.tcp://localhost:" + puerto + "/KNmCesanWCF");
             host.Open();
             return host;
