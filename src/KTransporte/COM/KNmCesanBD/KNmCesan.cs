@@ -16,8 +16,8 @@ namespace KNmCesanBD
         object g_data_out;
         string g_Txterror;
 
-        string g_valueA;
-        string g_valueB;
+        string g_servidor;
+        string g_servicio;
 
         String Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -26,17 +26,17 @@ namespace KNmCesanBD
 
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_servicio);
             int i = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
             if (i == 1)
                 throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string servicio)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new KactusDiscovery.ServiceWrapper<IKNmCesanWCF>(valueA, valueB).Channel;
+            g_servidor = servidor;
+            g_servicio = servicio;
+            com = new KactusDiscovery.ServiceWrapper<IKNmCesanWCF>(servidor, servicio).Channel;
 
         }
         #region IAppServer Members

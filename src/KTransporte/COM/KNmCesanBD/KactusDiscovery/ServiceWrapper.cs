@@ -6,10 +6,10 @@ namespace KactusDiscovery
     {
         public T Channel { get; }
 
-        public ServiceWrapper(string server, string service)
+        public ServiceWrapper(string servidor, string servicio)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport),
-                new EndpointAddress("net.tcp://" + server + "/" + service));
+                new EndpointAddress("net.tcp://" + servidor + "/" + servicio));
             Channel = factory.CreateChannel();
         }
     }
