@@ -281,9 +281,9 @@ namespace KNmCesanBD
             {
                 g_data_in = p_data_in;
                 object[] p_ArrayIn = (object[])p_data_in;
-                object[] p_p_ArrayOut;
-                int i = com.ProgramLogin(p_ArrayIn, out p_p_ArrayOut, out p_txtError);
-                p_data_out = p_p_ArrayOut;
+                object[] p_ArrayOut;
+                int i = com.ProgramLogin(p_ArrayIn, out p_ArrayOut, out p_txtError);
+                p_data_out = p_ArrayOut;
                 return i;
             }
             catch (FaultException ex)
