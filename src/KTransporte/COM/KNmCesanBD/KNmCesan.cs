@@ -141,8 +141,7 @@ namespace KNmCesanBD
 
             try
             {
-                object ret = com.AS_DataRequest(ProviderName, p);
-                return ret;
+                return com.AS_DataRequest(ProviderName, p);
             }
             catch (FaultException ex)
             {
@@ -152,8 +151,7 @@ namespace KNmCesanBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object ret = com.AS_DataRequest(ProviderName, p);
-                return ret;
+                return com.AS_DataRequest(ProviderName, p);
             }
             catch (TimeoutException ex)
             {
@@ -169,8 +167,7 @@ namespace KNmCesanBD
         {
             try
             {
-                object ret = com.AS_GetProviderNames();
-                return ret;
+                return com.AS_GetProviderNames();
             }
             catch (FaultException ex)
             {
@@ -180,8 +177,7 @@ namespace KNmCesanBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object ret = com.AS_GetProviderNames();
-                return ret;
+                return com.AS_GetProviderNames();
 
             }
             catch (TimeoutException ex)
@@ -198,8 +194,7 @@ namespace KNmCesanBD
         {
             try
             {
-                object ret = com.AS_GetParams(ProviderName, ref OwnerData);
-                return ret;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException ex)
             {
@@ -209,8 +204,7 @@ namespace KNmCesanBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object ret = com.AS_GetParams(ProviderName, ref OwnerData);
-                return ret;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -227,8 +221,7 @@ namespace KNmCesanBD
         {
             try
             {
-                object ret = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return ret;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException ex)
             {
@@ -237,8 +230,7 @@ namespace KNmCesanBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object ret = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return ret;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException ex)
             {
@@ -353,8 +345,7 @@ namespace KNmCesanBD
         {
             try
             {
-                DateTime f = com.BuscarFechaServidor();
-                return f;
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -434,8 +425,7 @@ namespace KNmCesanBD
             try
             {
                 object[] pDataIn = (object[])pDataIN;
-                int i = com.GenerarRMT(pDataIn);
-                return i;
+                return com.GenerarRMT(pDataIn);
             }
             catch (FaultException ex)
             {
